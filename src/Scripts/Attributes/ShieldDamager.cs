@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Attributes {
+	public class ShieldDamager : MonoBehaviour {
+		public float damage;
+	}
+}

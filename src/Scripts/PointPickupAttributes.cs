@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Assets.Scripts {
+	public class PointPickupAttributes : MonoBehaviour {
+		public float activeDelay = 0.3f;
+	}
+}

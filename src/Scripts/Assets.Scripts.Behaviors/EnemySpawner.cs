@@ -90,6 +90,7 @@ namespace Assets.Scripts.Behaviors
 		private void Start()
 		{
 			StartCoroutine(SpawnEnemy());
+			StartCoroutine(SpawnAsteroid());
 		}
 
 		private void Update() {
@@ -103,7 +104,7 @@ namespace Assets.Scripts.Behaviors
 
             float spawnRate = Mathf.Lerp(this.enemy2FastestSpawnRate, this.enemy2SlowestSpawnRate, num);
 
-            if (this.enemy2SpawnTime >= (1.0f / spawnRate)) {
+            if (this.enemy2SpawnTime >= spawnRate) {
                 this.enemy2SpawnTime = 0;
                 var position = new Vector3(minimumX + Random.value * (maximumX - minimumX), startY, -1);
                 Instantiate(enemy2, position, Quaternion.identity);

@@ -56,7 +56,7 @@ namespace UnityEngine {
             Update("FixedUpdate");
             Physics2D.Step();
             Update("Update");
-            foreach (var (owner, routine, wake) in coroutines.FindAll(c => c.wake <= now + 1e-6).ToList()) {
+            foreach (var (owner, routine, wake) in coroutines.FindAll(c => c.wake <= now + 1e-6)) {
                 coroutines.Remove((owner, routine, wake));
                 if (!owner.gameObject.destroyed) {
                     Resume(owner, routine);

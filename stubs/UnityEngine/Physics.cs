@@ -70,12 +70,16 @@ namespace UnityEngine {
 
         // Keeps two layers apart, as the layer matrix of a Unity project does.
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
-            var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            var pair = Layers(layer1, layer2);
             if (ignore) {
                 ignored.Add(pair);
             } else {
                 ignored.Remove(pair);
             }
+        }
+
+        static (int, int) Layers(int layer1, int layer2) {
+            return (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
         }
 
         internal static void Reset() {
@@ -95,8 +99,7 @@ namespace UnityEngine {
             for (var i = 0; i < colliders.Count; i++) {
                 for (var j = i + 1; j < colliders.Count; j++) {
                     Collider2D a = colliders[i], b = colliders[j];
-                    int layerA = a.gameObject.layer, layerB = b.gameObject.layer;
-                    if (bodies[i] == bodies[j] || ignored.Contains((Math.Min(layerA, layerB), Math.Max(layerA, layerB))) || !a.Overlaps(b)) {
+                    if (bodies[i] == bodies[j] || ignored.Contains(Layers(a.gameObject.layer, b.gameObject.layer)) || !a.Overlaps(b)) {
                         continue;
                     }
                     overlapping.Add((a, b));
@@ -105,8 +108,9 @@ namespace UnityEngine {
                     }
                 }
             }
+            var enabled = colliders.ToHashSet();
             foreach (var (a, b) in contacts.Where(pair => !overlapping.Contains(pair)).ToList()) {
-                if (colliders.Contains(a) && colliders.Contains(b)) {
+                if (enabled.Contains(a) && enabled.Contains(b)) {
                     Touch(a, b, "Exit");
                 }
             }

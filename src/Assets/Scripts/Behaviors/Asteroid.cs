@@ -22,14 +22,13 @@ namespace Assets.Scripts.Behaviors
 		{
 			StartCoroutine(Resize());
 
-            float changeToDrop = this.changeToDropPoints / 100;
-            if (UnityEngine.Random.value <= changeToDrop)
+            float chanceToDrop = this.changeToDropPoints / 100;
+            if (UnityEngine.Random.value <= chanceToDrop)
             {
-                UnityEngine.Object obj2 = Instantiate(this.pointPickup, this.transform.position, Quaternion.identity);
-                Rigidbody2D rigidbody2d = (Rigidbody2D)obj2;
-                float num = ((float)Math.PI*3.0f/2.0f);
-                Vector2 force = new Vector2(Mathf.Cos(num), Mathf.Sin(num)) * this.pointPickupSpeed;
-                rigidbody2d.AddForce(force, ForceMode2D.Impulse);
+                Rigidbody2D newPointPickup = (Rigidbody2D)Instantiate(this.pointPickup, this.transform.position, Quaternion.identity);
+                float heading = (float)Math.PI*3.0f/2.0f;
+                Vector2 force = new Vector2(Mathf.Cos(heading), Mathf.Sin(heading)) * this.pointPickupSpeed;
+                newPointPickup.AddForce(force, ForceMode2D.Impulse);
             }
 		}
 

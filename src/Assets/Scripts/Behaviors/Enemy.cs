@@ -25,11 +25,10 @@ namespace Assets.Scripts.Behaviors {
             GameState.shotsHit++;
             if(GameState.shotsHit >= GameState.hitsPerPoint) {
                 GameState.shotsHit = 0;
-                UnityEngine.Object obj2 = Instantiate(pointPickup, transform.position, Quaternion.identity);
-                Rigidbody2D rigidbody2d = (Rigidbody2D)obj2;
-                float num = ((float)Math.PI*3.0f/2.0f);
-                Vector2 force = new Vector2(Mathf.Cos(num), Mathf.Sin(num)) * this.pointPickupSpeed;
-                rigidbody2d.AddForce(force, ForceMode2D.Impulse);
+                Rigidbody2D newPointPickup = (Rigidbody2D)Instantiate(pointPickup, transform.position, Quaternion.identity);
+                float heading = (float)Math.PI*3.0f/2.0f;
+                Vector2 force = new Vector2(Mathf.Cos(heading), Mathf.Sin(heading)) * this.pointPickupSpeed;
+                newPointPickup.AddForce(force, ForceMode2D.Impulse);
             }
         }
 
@@ -108,7 +107,7 @@ namespace Assets.Scripts.Behaviors {
 
 		void Update () {
 			var directionTowardsPlayer = (Vector2)(player.position - transform.position).normalized;
-			gun.transform.localRotation = Quaternion.AngleAxis(Mathf.Atan2(directionTowardsPlayer.y, directionTowardsPlayer.x) * 57.2957795f, Vector3.forward );
+			gun.transform.localRotation = Quaternion.AngleAxis(Mathf.Atan2(directionTowardsPlayer.y, directionTowardsPlayer.x) * Mathf.Rad2Deg, Vector3.forward );
 
 			if(firing && gun.readyToFire) {
 				gun.Fire();

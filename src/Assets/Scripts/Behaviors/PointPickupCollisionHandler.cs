@@ -11,13 +11,13 @@ namespace Assets.Scripts.Behaviors {
 
         private PointPickupAttributes attributes;
         private Player player;
-        private BoxCollider2D circleCollider2D;
+        private BoxCollider2D boxCollider2D;
 
         private IEnumerator DelayedStart()
         {
             yield return new WaitForSeconds(this.attributes.activeDelay);
 
-            this.circleCollider2D.enabled = true;
+            this.boxCollider2D.enabled = true;
         }
 
 		private void OnTriggerEnter2D(Collider2D otherCollider2D)
@@ -45,8 +45,8 @@ namespace Assets.Scripts.Behaviors {
 
             if(this.attributes.activeDelay > -Mathf.Epsilon) {
                 StartCoroutine(DelayedStart());
-                this.circleCollider2D = GetComponent<BoxCollider2D>();
-                this.circleCollider2D.enabled = false;
+                this.boxCollider2D = GetComponent<BoxCollider2D>();
+                this.boxCollider2D.enabled = false;
             }
 
         }

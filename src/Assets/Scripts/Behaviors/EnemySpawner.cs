@@ -50,7 +50,7 @@ namespace Assets.Scripts.Behaviors
 
                 float intensityHeadingMin = (float)((3.0f * System.Math.PI / 2.0f) - (System.Math.PI / 2.0f) * (GameState.score / 500.0f));
                 if(intensityHeadingMin < ((float)System.Math.PI + (float)System.Math.PI / 16.0f))
-                    intensityHeadingMin = (float)((float)System.Math.PI + (float)System.Math.PI / 16.0f);
+                    intensityHeadingMin = (float)System.Math.PI + (float)System.Math.PI / 16.0f;
                 if(position.x < 0)
                     intensityHeadingMin = (float)((3.0f * System.Math.PI) / 2.0f);
 
@@ -96,15 +96,15 @@ namespace Assets.Scripts.Behaviors
 		private void Update() {
             this.enemy2SpawnTime += Time.deltaTime;
 
-            float num = 1 - ((float)GameState.score / (float)this.maximumScore);
-            if(num > 1f)
-                num = 1f;
-            else if(num < 0f)
-                num = 0f;
+            float scoreLeftFraction = 1 - ((float)GameState.score / this.maximumScore);
+            if(scoreLeftFraction > 1f)
+                scoreLeftFraction = 1f;
+            else if(scoreLeftFraction < 0f)
+                scoreLeftFraction = 0f;
 
-            float spawnRate = Mathf.Lerp(this.enemy2FastestSpawnRate, this.enemy2SlowestSpawnRate, num);
+            float spawnInterval = Mathf.Lerp(this.enemy2FastestSpawnRate, this.enemy2SlowestSpawnRate, scoreLeftFraction);
 
-            if (this.enemy2SpawnTime >= spawnRate) {
+            if (this.enemy2SpawnTime >= spawnInterval) {
                 this.enemy2SpawnTime = 0;
                 var position = new Vector3(minimumX + Random.value * (maximumX - minimumX), startY, -1);
                 Instantiate(enemy2, position, Quaternion.identity);

@@ -40,8 +40,8 @@ namespace Assets.Scripts.Behaviors
 					yield return 0;
 
 				var position = new Vector3(minimumX + Random.value * (maximumX - minimumX), startY, -1);
-				var enemyRigidbody2D = (Rigidbody2D)Instantiate(asteroid, position, Quaternion.identity);
-				var asteroidTransform = enemyRigidbody2D.GetComponent<Transform>();
+				var asteroidRigidbody2D = (Rigidbody2D)Instantiate(asteroid, position, Quaternion.identity);
+				var asteroidTransform = asteroidRigidbody2D.GetComponent<Transform>();
 
 				var variation = Random.value;
 
@@ -63,9 +63,9 @@ namespace Assets.Scripts.Behaviors
 				var speed = asteroidSlowestSpeed + (1 - variation) * (asteroidFastestSpeed - asteroidSlowestSpeed);
 				var heading = intensityHeadingMin + Random.value * (intensityHeadingMax - intensityHeadingMin);
 				var velocity = new Vector2(Mathf.Cos(heading), Mathf.Sin(heading)) * speed;
-				enemyRigidbody2D.AddForce(velocity, ForceMode2D.Impulse);
+				asteroidRigidbody2D.AddForce(velocity, ForceMode2D.Impulse);
 
-				var asteroidHealth = enemyRigidbody2D.GetComponent<Health>();
+				var asteroidHealth = asteroidRigidbody2D.GetComponent<Health>();
 				var health = asteroidMinimumHealth + variation * (asteroidMaximumHealth - asteroidMinimumHealth);
 				asteroidHealth.maxHealth = health;
 				asteroidHealth.initialHealth = health;

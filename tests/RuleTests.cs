@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 namespace Tests {
-    // The rules and branches that the jobs rest on.
+    // The rules and branches that the gameplay rests on.
     public class RuleTests : GameScene {
         [Fact]
         public void ShipFiresOnlyWhenAllGunsAreReadyAndNotTooHot() {

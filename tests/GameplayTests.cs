@@ -7,8 +7,8 @@ using UnityEngine.UI;
 using Xunit;
 
 namespace Tests {
-    // One test a job of the game.
-    public class JobTests : GameScene {
+    // One test for each thing the game does.
+    public class GameplayTests : GameScene {
         [Fact]
         public void ShipFollowsTheMouse() {
             var animator = player.GetComponent<Animator>();
